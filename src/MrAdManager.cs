@@ -253,14 +253,14 @@ public class MrAdManager : MonoBehaviour
         //需用前5位兑换奖励
         if (codeStr == "")
         {
-            TipManager.ins.ShowText("兑换码不能为空");
+            ShowTips("兑换码不能为空");
             return false;
         }
         // A code is exactly 11 characters: a 5-character prefix that picks the reward slot, then a
         // 6-character number.
         if (codeStr.Length != 11)
         {
-            TipManager.ins.ShowText("无效的兑换码");
+            ShowTips("无效的兑换码");
             return false;
         }
 
@@ -272,7 +272,7 @@ public class MrAdManager : MonoBehaviour
         // still reaches the final "invalid" message.
         if (!int.TryParse(subStr2, out subStr2Int))
         {
-            TipManager.ins.ShowText("无效的兑换码");
+            ShowTips("无效的兑换码");
             return false;
         }
         else
@@ -290,7 +290,7 @@ public class MrAdManager : MonoBehaviour
                     // redeemRewardType tells RedeemBtnClick which effect to play: 1 plays coins,
                     // any other value plays diamonds.
                     redeemRewardType = 1;
-                    TipManager.ins.ShowText("恭喜获得10K金币");
+                    ShowTips("恭喜获得10K金币");
                     GameData.Instance.coinNum += 10000;
                     redeemType[0] = "y";
                     // The three-character record is rebuilt from slots 0 to 2 and saved straight
@@ -299,7 +299,7 @@ public class MrAdManager : MonoBehaviour
                     return true;
                 }
                 else {
-                    TipManager.ins.ShowText("该兑换码已失效");
+                    ShowTips("该兑换码已失效");
                     return false;
                 }
             }
@@ -311,7 +311,7 @@ public class MrAdManager : MonoBehaviour
                 if(redeemType[1] == "n")
                 {
                     redeemRewardType = 2;
-                    TipManager.ins.ShowText("恭喜获得10钻石");
+                    ShowTips("恭喜获得10钻石");
                     GameData.Instance.diamondsNum += 10;
                     redeemType[1] = "y";
                     PlayerPrefs.SetString("REDEEM", redeemType[0] + redeemType[1] + redeemType[2]);
@@ -319,7 +319,7 @@ public class MrAdManager : MonoBehaviour
                 }
                 else
                 {
-                    TipManager.ins.ShowText("该兑换码已失效");
+                    ShowTips("该兑换码已失效");
                     return false;
                 }
             }
@@ -331,7 +331,7 @@ public class MrAdManager : MonoBehaviour
                 if (redeemType[2] == "n")
                 {
                     redeemRewardType = 2;
-                    TipManager.ins.ShowText("恭喜获得20钻石");
+                    ShowTips("恭喜获得20钻石");
                     GameData.Instance.diamondsNum += 20;
                     redeemType[2] = "y";
                     PlayerPrefs.SetString("REDEEM", redeemType[0] + redeemType[1] + redeemType[2]);
@@ -339,18 +339,18 @@ public class MrAdManager : MonoBehaviour
                 }
                 else
                 {
-                    TipManager.ins.ShowText("该兑换码已失效");
+                    ShowTips("该兑换码已失效");
                     return false;
                 }
             }
         }
         else
         {
-            TipManager.ins.ShowText("无效的兑换码");
+            ShowTips("无效的兑换码");
             return false;
         }
         // Reached when a prefix matched but the number was outside 1 to 999999.
-        TipManager.ins.ShowText("无效的兑换码");
+        ShowTips("无效的兑换码");
         return false;
     }
 
@@ -470,7 +470,7 @@ public class MrAdManager : MonoBehaviour
         // The current banner is removed first so repeated calls do not stack banners.
         CloseBanner();
 
-        TJADHelp.ShowDownBanner();
+        IeShowBanner();
         Debug.Log("打开横幅");
     }
 

@@ -145,7 +145,7 @@ public class MrQianDao : MonoBehaviour
     {
         if (IsCanQianDao() == false)
         {
-            TipManager.ins.ShowText("今天已签到");
+            MrAdManager.Instance.ShowTips("今天已签到");
             Debug.Log("今天已签到");
             QianDaoCloseClick();
             return;
@@ -177,7 +177,7 @@ public class MrQianDao : MonoBehaviour
     {
         if (IsCanQianDao() == false)
         {
-            TipManager.ins.ShowText("今天已签到");
+            MrAdManager.Instance.ShowTips("今天已签到");
             Debug.Log("今天已签到");
             QianDaoCloseClick();
             return;
@@ -243,7 +243,7 @@ public class MrQianDao : MonoBehaviour
     {
         if (IsCanQianDao() == false)
         {
-            TipManager.ins.ShowText("今天已签到");
+            MrAdManager.Instance.ShowTips("今天已签到");
             Debug.Log("今天已签到");
             return;
         }

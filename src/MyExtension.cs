@@ -46,9 +46,9 @@ public static class MyExtension
         string fixstr = "f" + (fixNum);
         // Each suffix step is 1000 times the one below: k, m, b, t, then aa at 10^15 up to ae at
         // 10^27. For example, 1234567 with fixNum 2 gives "1.23m".
-        if (coin >= 100000000000000000000000000m)
+        if (coin >= 1000000000000000000000000000m)
         {
-            str = (coin / 100000000000000000000000000m).ToString(fixstr) + "ae";
+            str = (coin / 1000000000000000000000000000m).ToString(fixstr) + "ae";
         }
         else if (coin >= 1000000000000000000000000m)
         {
