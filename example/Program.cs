@@ -91,7 +91,10 @@ public static class Program
         MrQianDao qianDao = ad.qiandaoScript;
         MainPanel mainPanel = (MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel);
         List<GameObject> objects = new List<GameObject> { qianDao.qiandaoPanel.gameObject, mainPanel.qiandaoUnlockTip, ad.commitPanel.gameObject, ad.redeemPanel.gameObject, ad.hutuiImg.gameObject };
-        objects.AddRange(qianDao.qiandaoUsableObjs);
+        if (qianDao.qiandaoPanel.gameObject.activeSelf)
+        {
+            objects.AddRange(qianDao.qiandaoUsableObjs);
+        }
         IEnumerable<string> active = objects.Where(obj => obj.activeSelf).Select(obj => obj.name + (obj.transform.localScale.x == 1 ? "" : "(scale " + obj.transform.localScale.x + ")"));
         Console.WriteLine("> coins " + GameData.Instance.coinNum + " | diamonds " + GameData.Instance.diamondsNum + " | check-in " + string.Join(",", qianDao.qiandaodata)
             + " | active: " + string.Join(" ", active) + " | tip: " + (ad.tipsTxt.gameObject.activeSelf ? ad.tipsTxt.text : ""));

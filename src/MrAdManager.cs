@@ -97,9 +97,13 @@ public class MrAdManager : MonoBehaviour
     public void EnableCommentPanel()
     {
         Debug.Log("屏蔽状态：" + TJCfg.adOpen);
-        // The result is not used here, but the call still matters because IsCanComment writes
-        // TodayIsComment and CommentTime on its first pass.
+        // The panel opens when IsCanComment allows it. IsCanComment also writes TodayIsComment and
+        // CommentTime on its first pass.
         bool hasShow = IsCanComment();
+        if (hasShow)
+        {
+            CommitMainBtnClick();
+        }
     }
     //评论按钮
     void CommitMainBtnClick()
@@ -134,7 +138,9 @@ public class MrAdManager : MonoBehaviour
     //调起筹码评论
     public void CommentToChannel()
     {
-       
+        Application.OpenURL("market://details?id=" + Application.identifier);
+        HasCommit = true;
+        commitPanel.gameObject.SetActive(false);
     }
 
     //记录评论时间
@@ -508,7 +514,7 @@ public class MrAdManager : MonoBehaviour
     //激活呼退
 	public void ActiveHuTui()
     {
-        
+        hutuiImg.gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -516,6 +522,7 @@ public class MrAdManager : MonoBehaviour
     /// </summary>
     public void ShowHuTui()
     {
+        hutuiImg.transform.DOScale(1, 0.2f).SetEase(Ease.OutBack);
     }
 
     /// <summary>
@@ -523,6 +530,7 @@ public class MrAdManager : MonoBehaviour
     /// </summary>
     public void CloseHuTui()
     {
+        hutuiImg.transform.DOScale(0, 0.2f).SetEase(Ease.InBack);
     }
 
     //----------------------------------------------

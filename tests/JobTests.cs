@@ -198,16 +198,37 @@ public class JobTests
     }
 
     [Fact]
-    public void TheReviewPromptStaysShutOnTheFirstDayAndClosingRecordsToday()
+    public void TheReviewPromptOpensOnALaterDayAndClosingRecordsToday()
     {
         Ad.EnableCommentPanel();
         Scene.Wait(0.5f);
         Assert.False(Ad.commitPanel.gameObject.activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("TodayIsComment"));
 
         PlayerPrefs.SetString("CommentTime", Yesterday);
+        Scene.Build();
+        Ad.EnableCommentPanel();
+        Assert.True(Ad.commitPanel.gameObject.activeSelf);
         Ad.CommitPanelCloseClick();
+        Scene.Wait(0.4f);
+        Assert.False(Ad.commitPanel.gameObject.activeSelf);
         Assert.Equal(Today, PlayerPrefs.GetString("CommentTime"));
+
+        Scene.Build();
+        Ad.EnableCommentPanel();
+        Assert.False(Ad.commitPanel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AReviewOpensTheStorePageAndStopsThePrompt()
+    {
+        PlayerPrefs.SetInt("TodayIsComment", 1);
+        PlayerPrefs.SetString("CommentTime", Yesterday);
+        Scene.Build();
+        Ad.EnableCommentPanel();
+        Assert.Contains("[OpenURL] market://details?id=com.example.game", Output(Ad.CommitBtnClick));
+        Assert.False(Ad.commitPanel.gameObject.activeSelf);
+        Ad.EnableCommentPanel();
+        Assert.False(Ad.commitPanel.gameObject.activeSelf);
     }
 
     [Fact]
@@ -247,11 +268,20 @@ public class JobTests
     }
 
     [Fact]
-    public void TheCrossPromotionButtonWaitsThreeSeconds()
+    public void TheCrossPromotionButtonShowsAfterThreeSecondsAndFolds()
     {
         Ad.WaitTimeToActiveHuTui();
         Scene.Wait(2.9f);
         Assert.False(Ad.hutuiImg.gameObject.activeSelf);
+        Scene.Wait(0.2f);
+        Assert.True(Ad.hutuiImg.gameObject.activeSelf);
+
+        Ad.CloseHuTui();
+        Scene.Wait(0.3f);
+        Assert.Equal(0, Ad.hutuiImg.transform.localScale.x);
+        Ad.ShowHuTui();
+        Scene.Wait(0.3f);
+        Assert.Equal(1, Ad.hutuiImg.transform.localScale.x);
     }
 
     [Fact]
