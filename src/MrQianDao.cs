@@ -162,6 +162,7 @@ public class MrQianDao : MonoBehaviour
             qiandaodata[qiandaoIndex] = 1;
             qiandaoHadItems[qiandaoIndex].SetActive(true);
             SaveQiandaoData();
+            qiandaoIndex++;
             ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).UpdateQianDaoUnlockTip(false);
 
             MrAdManager.Event("sign","","");
@@ -208,6 +209,7 @@ public class MrQianDao : MonoBehaviour
                             qiandaodata[qiandaoIndex] = 1;
                             qiandaoHadItems[qiandaoIndex].SetActive(true);
                             SaveQiandaoData();
+                            qiandaoIndex++;
 
                             ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).UpdateQianDaoUnlockTip(false);
 
@@ -224,6 +226,7 @@ public class MrQianDao : MonoBehaviour
                         qiandaodata[qiandaoIndex] = 1;
                         qiandaoHadItems[qiandaoIndex].SetActive(true);
                         SaveQiandaoData();
+                        qiandaoIndex++;
                         ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).UpdateQianDaoUnlockTip(false);
                         break;
                     }
@@ -374,12 +377,11 @@ public class MrQianDao : MonoBehaviour
             qiandaodataStr = "0,0,0,0,0,0,0";
             qiandaoTimeStr = "-";
         }
-        // A fully claimed week is reset to all zeros with no date, so the next load starts a new
-        // cycle.
+        // A fully claimed week is reset to all zeros and keeps its date, so the new cycle starts
+        // on the next day.
         if(qiandaodataStr == "1,1,1,1,1,1,1")
         {
             qiandaodataStr = "0,0,0,0,0,0,0";
-            qiandaoTimeStr = "-";
         }
         // qiandaoIndex ends one past the last day marked 1, so "1,1,0,0,0,0,0" gives 2 and no
         // marked day gives 0.

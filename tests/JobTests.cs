@@ -117,6 +117,11 @@ public class JobTests
         PlayerPrefs.SetString("QianDao", "1,1,1,1,1,1,1");
         Scene.Build();
         Assert.Equal("0,0,0,0,0,0,0", Record);
+        Assert.Equal("今天已签到", Tip(QianDao.QianDaoSingleBtnClick));
+        Assert.Equal(20, GameData.Instance.diamondsNum);
+
+        PlayerPrefs.SetString("QianDaoTime", Yesterday);
+        Scene.Build();
         QianDao.QianDaoSingleBtnClick();
         Assert.Equal(40, GameData.Instance.diamondsNum);
     }
