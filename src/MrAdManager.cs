@@ -99,8 +99,7 @@ public class MrAdManager : MonoBehaviour
         Debug.Log("屏蔽状态：" + TJCfg.adOpen);
         // The panel opens when IsCanComment allows it. IsCanComment also writes TodayIsComment and
         // CommentTime on its first pass.
-        bool hasShow = IsCanComment();
-        if (hasShow)
+        if (IsCanComment())
         {
             CommitMainBtnClick();
         }
@@ -281,10 +280,6 @@ public class MrAdManager : MonoBehaviour
             ShowTips("无效的兑换码");
             return false;
         }
-        else
-        {
-            subStr2Int = int.Parse(subStr2);
-        }
 
         if(subStr1 == "AQMPY")
         {
@@ -408,8 +403,7 @@ public class MrAdManager : MonoBehaviour
         {
             // Interstitials show only when isOpenAd is set and the channel is "meizu". Other
             // channels do nothing.
-            string target = TJApp.channel;
-            if (target == "meizu")
+            if (TJApp.channel == "meizu")
             {
                 Debug.Log("打开插屏");
                 TJAds.ShowNormal(new TJAds.Param());
@@ -476,7 +470,7 @@ public class MrAdManager : MonoBehaviour
         // The current banner is removed first so repeated calls do not stack banners.
         CloseBanner();
 
-        IeShowBanner();
+        ShowDownBanner();
         Debug.Log("打开横幅");
     }
 
@@ -486,7 +480,7 @@ public class MrAdManager : MonoBehaviour
         TJAds.RemoveBanner();
     }
 
-    void IeShowBanner()
+    void ShowDownBanner()
     {
         TJAds.ShowBanner(new TJAds.Param()
         {
