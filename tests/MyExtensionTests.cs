@@ -5,7 +5,6 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Job 14: the helpers.
 public class MyExtensionTests
 {
     [Fact]

@@ -4,8 +4,8 @@ using TJ.DevKit;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 13, through the scene that the example builds, then the error paths they rest on.
-public class JobTests
+// The game's features, through the scene that the example builds, then the error paths they rest on.
+public class GameTests
 {
     static readonly string Today = Date(DateTime.Now);
     static readonly string Yesterday = Date(DateTime.Now.AddDays(-1));
@@ -16,7 +16,7 @@ public class JobTests
     bool CheckInOpen { get { return QianDao.qiandaoPanel.gameObject.activeSelf; } }
     string Record { get { return string.Join(",", QianDao.qiandaodata); } }
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         TJApp.channel = "meizu";
